@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DeadZone : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

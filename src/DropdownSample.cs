@@ -1,0 +1,20 @@
+/*
+ * Writes both dropdowns' selected indices to the text when the button handler runs, or an error
+ * while the placeholder dropdown's value is -1 and nothing is picked.
+ */
+using UnityEngine;
+using TMPro;
+
+public class DropdownSample : MonoBehaviour
+{
+    [SerializeField] private TextMeshProUGUI text;
+    [SerializeField] private TMP_Dropdown dropdownWithoutPlaceholder;
+    [SerializeField] private TMP_Dropdown dropdownWithPlaceholder;
+
+    public void OnButtonClick()
+    {
+        text.text = dropdownWithPlaceholder.value > -1
+            ? $"Selected values:\n{dropdownWithoutPlaceholder.value} - {dropdownWithPlaceholder.value}"
+            : "Error: Please make a selection";
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SoundsControl : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
