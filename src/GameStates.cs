@@ -1,0 +1,7 @@
+public enum GameStates
+{
+    playing,
+    paused,
+    ended,
+    finished
+}

@@ -1,0 +1,9 @@
+public enum Items
+{
+    root,
+    mushroom,
+    cherry,
+    stick,
+    oil,
+    flint
+}
