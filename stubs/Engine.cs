@@ -162,7 +162,7 @@ namespace UnityEngine
     /// <summary>Kept in a plain file of key=value lines, read when first asked and written by Save.</summary>
     public static class PlayerPrefs
     {
-        private static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "prefs");
+        private static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "prefs");
         private static Dictionary<string, string> keys;
 
         /// <summary>Where the file lies; tests point it at one of their own.</summary>
