@@ -221,7 +221,7 @@ public static class Program
         var view = Obj("Main Camera", camera.gameObject);
         stats.anim = view.AddComponent<Animator>();
 
-        var player = Box(Obj("Player", null, 18f, 0f, -3.7f), 0.6f, 0.7f, 0.6f, centerY: 0.35f);
+        var player = Box(Obj("Player", null, 18f, 0f, -3.7f), 0.6f, 1.2f, 0.6f, centerY: 0.6f);
         player.tag = "Player";
         player.AddComponent<Rigidbody>();
         player.AddComponent<Controller>();
@@ -236,6 +236,7 @@ public static class Program
         Box(Obj("GroundCheck", player), 0.4f, 0.1f, 0.4f, true).AddComponent<CheckGround>();
         Box(Obj("StandCheck", player, 0f, 1.9f, 0f), 0.6f, 0.2f, 0.6f, true).AddComponent<checkStand>();
         stats.soundsPausable = new[] { Add<AudioSource>("Footsteps", player), Add<AudioSource>("Ambience") };
+        foreach (var sound in stats.soundsPausable) sound.Play();
         hero.stickT = Add<TextMeshProUGUI>("StickText", canvas);
         hero.rootT = Add<TextMeshProUGUI>("RootText", canvas);
         hero.flintT = Add<TextMeshProUGUI>("FlintText", canvas);
