@@ -28,7 +28,7 @@ public class CamFollow : MonoBehaviour
                 (head.position + offset), 
                 _camSpeed * Mathf.Pow(Vector3.Distance(transform.position, head.position + offset), 0.5f) * Time.deltaTime);
             
-            rot = rot + _camSens * new Vector2(-Controller.Inputs.inputMouse.y, Controller.Inputs.inputMouse.x);
+            rot = rot + _camSens * Controller.Player.Stats.sens * new Vector2(-Controller.Inputs.inputMouse.y, Controller.Inputs.inputMouse.x);
             transform.rotation = Quaternion.Euler(rot.x, rot.y, 0f);
         }
     }

@@ -36,6 +36,9 @@ public class Interaction : MonoBehaviour
         spotLight.intensity = 0f;
 
         torch.SetActive(false);
+
+        craft1.onClick.AddListener(Craft1);
+        craft2.onClick.AddListener(Craft2);
     }
 
     void Update()

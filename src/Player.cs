@@ -70,11 +70,11 @@ public class Player : MonoBehaviour
             warm = Mathf.Clamp(warm - Time.deltaTime, 0f, 100f);
             hunger = Mathf.Clamp(hunger - Time.deltaTime, 0f, 100f);
             torch = Mathf.Clamp(torch - Time.deltaTime, 0f, 100f);
-        }
 
-        if ((dieOnLand && Controller.States.isGrounded) || warm <= 0f || hunger <= 0f)
-        {
-            Die();
+            if ((dieOnLand && Controller.States.isGrounded) || warm <= 0f || hunger <= 0f)
+            {
+                Die();
+            }
         }
     }
 
@@ -90,7 +90,7 @@ public class Player : MonoBehaviour
 
     public void Die()
     {
-        Stats.gameState = GameStates.ended;
+        Stats.End();
     }
 
     void OnCollisionEnter(Collision collision)
