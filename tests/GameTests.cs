@@ -132,7 +132,7 @@ public class GameTests
     }
 
     [Fact]
-    public void JumpThrowsThePlayerUpAndTheGroundCheckLandsIt()
+    public void JumpOnTheGroundOrJustAfterLeavingItThrowsThePlayerUp()
     {
         Level();
         Play("Space", "x10");
@@ -143,6 +143,11 @@ public class GameTests
         Assert.Equal(0f, Player.transform.position.y, 2);
         Assert.True(states.isGrounded);
         Assert.Equal(GameStates.playing, Stats.gameState);
+
+        Play("A x75", "A x9");
+        Assert.False(states.isGrounded);
+        Play("A Space");
+        Assert.True(Player.GetComponent<Rigidbody>().velocity.y > 3f);
     }
 
     [Fact]
