@@ -1,5 +1,4 @@
 using System.IO;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
