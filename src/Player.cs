@@ -69,7 +69,6 @@ public class Player : MonoBehaviour
         {
             warm = Mathf.Clamp(warm - Time.deltaTime, 0f, 100f);
             hunger = Mathf.Clamp(hunger - Time.deltaTime, 0f, 100f);
-            torch = Mathf.Clamp(torch - Time.deltaTime, 0f, 100f);
 
             if ((dieOnLand && Controller.States.isGrounded) || warm <= 0f || hunger <= 0f)
             {

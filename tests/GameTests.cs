@@ -200,10 +200,10 @@ public class GameTests
         Assert.Contains("out", Play("", "R"));
         Assert.Equal(20f, RenderSettings.fogEndDistance);
 
-        Play("", "R", "x760");
+        Play("", "R", "x1510");
         Assert.True(Player.torchOn);
         Assert.Equal(0, Player.stick);
-        Play("x760");
+        Play("x1510");
         Assert.False(Player.torchOn);
         Assert.True(Find<AudioSource>("TorchOffSound").isPlaying);
     }
