@@ -130,6 +130,11 @@ public class StatsMain : MonoBehaviour
             mushrooms.RemoveAt(item);
             i++;
         }
+        for (i = 0; i < mushrooms_container.transform.childCount; i++) {
+            if (mushrooms_container.transform.GetChild(i).gameObject.activeSelf == false) {
+                Destroy(mushrooms_container.transform.GetChild(i).gameObject);
+            }
+        }
 
         var bushes_container = GameObject.Find("ItemsContainer").transform.Find("Bushes").gameObject;
         for (i = 0; i < bushes_container.transform.childCount; i++) {
@@ -312,7 +317,7 @@ public class StatsMain : MonoBehaviour
 
         for (int i = 0; i < soundsPausable.Length; i++)
         {
-            soundsPausable[i].Play();
+            soundsPausable[i].UnPause();
         }
 
         anim.speed = 1f;

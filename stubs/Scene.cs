@@ -11,10 +11,12 @@ namespace UnityEngine
         public float volume = 1f;
         public AudioClip clip;
         public bool isPlaying { get; private set; }
+        private bool paused;
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
+        public void Play() => (isPlaying, paused) = (true, false);
+        public void Stop() => (isPlaying, paused) = (false, false);
+        public void Pause() => (isPlaying, paused) = (false, isPlaying);
+        public void UnPause() => (isPlaying, paused) = (isPlaying || paused, false);
     }
 
     public static class AudioListener
