@@ -134,7 +134,10 @@ public class Interaction : MonoBehaviour
             Controller.Player.torch += 30f;
             Controller.Player.torchOn = true;
         }
-        TorchOn();
+        if (Controller.Player.torch > 0f)
+        {
+            TorchOn();
+        }
     }
 
     public void Craft2()
@@ -142,6 +145,8 @@ public class Interaction : MonoBehaviour
         Debug.Log("c2");
         if (Controller.Player.root >= 10 && Controller.Player.flint >= 2)
         {
+            Controller.Player.root -= 10;
+            Controller.Player.flint -= 2;
             Controller.Player.hasRope = true;
         }
     }
