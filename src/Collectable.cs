@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 [SelectionBase]
 public class Collectable : MonoBehaviour
 {
+    private static System.Random rnd = new System.Random();
     private StatsMain Stats;
     public Items item;
 
@@ -28,7 +29,7 @@ public class Collectable : MonoBehaviour
         Stats = GameObject.Find("Stats").GetComponent<StatsMain>();
         if(item == Items.root)
         {
-            _value = new System.Random().Next(3) + 1;
+            _value = rnd.Next(3) + 1;
         }
         value = _value;
         if (gameObject.transform.Find("sound"))
