@@ -49,7 +49,7 @@ public class StatsMenu : MonoBehaviour
         volumeS.value = volume;
         ChangeVolume();
 
-        go.onClick.AddListener(Deliver);
+        go.onClick.AddListener(Go);
         settings.onClick.AddListener(Settings);
         exit.onClick.AddListener(Exit);
         resetProgress.onClick.AddListener(ResetProgress);
@@ -57,7 +57,7 @@ public class StatsMenu : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.R) || Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return)) { Deliver(); }
+        if (Input.GetKeyDown(KeyCode.R) || Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return)) { Go(); }
         if (Input.GetKeyDown(KeyCode.Escape)) 
         {
             if (settingsP.activeInHierarchy) { settingsP.SetActive(false); }
@@ -88,7 +88,7 @@ public class StatsMenu : MonoBehaviour
         sounds[2].volume = volume * _volumes[2];
     }
 
-    private void Deliver()
+    private void Go()
     {
         sounds[2].Play();
         SceneManager.LoadScene(1);
