@@ -38,8 +38,7 @@ public class Player : MonoBehaviour
         switch (Stats.gameState)
         {
             case GameStates.playing:
-                Vector3 velocity = Controller.rb.velocity;
-                velocity = new Vector3(Controller.rb.velocity.x, 0f, Controller.rb.velocity.z);
+                Vector3 velocity = new Vector3(Controller.rb.velocity.x, 0f, Controller.rb.velocity.z);
                 if (Controller.States.isGrounded && velocity.magnitude > 0.5f * Stats.runSDelay)
                 {
                     if(Controller.Inputs.inputKeys.x != 0f || Controller.Inputs.inputKeys.y != 0f)
